@@ -1,0 +1,15 @@
+using TALVEVEX;
+
+namespace ProductionOptionsLib
+{
+    public class MS3025R_ProductOptions : ProductOptions
+    {
+        protected override void Initialize()
+        {
+            GyroRanges = AllGyroRangesRevB;
+            // Same 2g–40g set without 10g; the magnetometer is explicitly off.
+            AccelRanges = new System.Collections.Generic.Dictionary<AccelRange, string>() { { AccelRange.Range2g, "2g" }, { AccelRange.Range4g, "4g" }, { AccelRange.Range8g, "8g" }, { AccelRange.Range20g, "20g" }, { AccelRange.Range40g, "40g" }, { AccelRange.NotSupported, "" } };
+            HasMagnetometer = false;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using TALVEVEX;
+using System.Collections.Generic;
+
+namespace ProductionOptionsLib
+{
+    public class MS3025_ProductOptions : ProductOptions
+    {        
+        protected override void Initialize()
+        {
+            GyroRanges = AllGyroRangesRevB;
+            // 2g–40g without 10g, matching the other 3025 models.
+            AccelRanges = new Dictionary<AccelRange, string> { { AccelRange.Range2g, "2g" }, { AccelRange.Range4g, "4g" }, { AccelRange.Range8g, "8g" },
+                { AccelRange.Range20g, "20g" }, { AccelRange.Range40g, "40g" }, { AccelRange.NotSupported, "" } };
+            HasMagnetometer = false;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using TALVEVEX;
+
+namespace ProductionOptionsLib
+{
+    public class MS3050ME_ProductOptions : ProductOptions
+    {
+        protected override void Initialize()
+        {
+            // The E tables stop at 480 deg/sec.
+            GyroRanges = EGyroRangesRevB;
+            AccelRanges = HighAccelRanges;
+            HasMagnetometer = true;
+        }        
+    }
+}

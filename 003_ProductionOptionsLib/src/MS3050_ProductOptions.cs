@@ -1,0 +1,14 @@
+using TALVEVEX;
+
+namespace ProductionOptionsLib
+{
+    public class MS3050_ProductOptions : ProductOptions
+    {
+        protected override void Initialize()
+        {
+            GyroRanges = AllGyroRangesRevB;
+            // Low-range accelerometer only.
+            AccelRanges = LowAccelRanges;
+        }
+    }
+}
