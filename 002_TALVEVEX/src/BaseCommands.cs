@@ -33,7 +33,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x02,                         
-                                                  (byte)CommonFunctionCodes.PING,                         
+                                                  (byte)BaseInput.Ping,                         
                                                   0x00                          
                                                   };
             Packet.AddCheckSum(command);
@@ -50,7 +50,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x04,                         
-                                                  (byte)CommonFunctionCodes.GPS_TIMEPULSE,    
+                                                  (byte)BaseInput.GPSCorrelationTime,    
                                                   0x06,                         
                                                   (byte)code,
                                                   target,
@@ -160,7 +160,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x02,                         
-                                                  (byte)CommonFunctionCodes.DEVICE_CMDS,                         
+                                                  (byte)BaseInput.GetDeviceCommands,                         
                                                   0x00                          
                                                   };
             Packet.AddCheckSum(command);
@@ -177,7 +177,7 @@ namespace TALVEVEX
                                                     Packet.START_OF_PACKET,        
                                                     CommandType,
                                                     0x08,                         
-                                                    (byte)CommonFunctionCodes.GPS_TIMEPULSE,
+                                                    (byte)BaseInput.GPSCorrelationTime,
                                                     0x06,
                                                     (byte)(week >> 8),
                                                     (byte)(week >> 0),

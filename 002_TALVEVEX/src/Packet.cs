@@ -25,6 +25,7 @@ namespace TALVEVEX {
 
         public const byte SYNC_1    = 0xA5,
                           SYNC_2    = 0xA5,
+                          START_OF_PACKET = 0xA5,
                           ACK       = 0x80;
 
         public static int CommandType_IDX = 2;

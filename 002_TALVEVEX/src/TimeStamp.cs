@@ -21,4 +21,14 @@ namespace TALVEVEX {
             Flags = (ushort)((field [12] << 8) + field [13]);
         }
     }
+
+    /// <summary>
+    /// Bits of TimeStamp.Flags, shown by the view model's indicators Bit0 to Bit3.
+    /// </summary>
+    public static class TimeStampFlags {
+        public const ushort ValueSinceLastOutput = 0x01,
+                            BuiltInTest          = 0x02,
+                            GPS1PPS              = 0x04,
+                            GPSValid             = 0x08;
+    }
 }

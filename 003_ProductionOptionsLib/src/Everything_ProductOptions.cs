@@ -7,8 +7,8 @@ namespace ProductionOptionsLib
     {
         protected override void Initialize()
         {
-            // AllGyroRanges and AllGyroRangesRevB share Range480, Range960, Range1920 and
-            // NotSupported; Except drops those shared pairs so ToDictionary does not throw on a
+            // AllGyroRanges and AllGyroRangesRevB share G480, G960, G1920 and
+            // Empty; Except drops those shared pairs so ToDictionary does not throw on a
             // duplicate key.
             GyroRanges = AllGyroRanges.Concat(AllGyroRangesRevB.Except(AllGyroRanges)).ToDictionary(x => x.Key, x => x.Value);
             AccelRanges = LowAccelRanges.Concat(HighAccelRanges.Except(LowAccelRanges)).ToDictionary(x => x.Key, x => x.Value);

@@ -10,10 +10,10 @@ namespace ProductionOptionsLib
             GyroRanges = AllGyroRanges;
             AccelRanges = LowAccelRanges;
 
-            // Replaces the base filter list so None2 is offered.
-            FilterOptions = new Dictionary<FilterCode, string>() { { FilterCode.None, "None" }, { FilterCode.None2, "None2" }, { FilterCode.Hz10, "10Hz" },
-                { FilterCode.Hz25, "25Hz" }, { FilterCode.Hz50, "50Hz" }, { FilterCode.Hz75, "75Hz" }, { FilterCode.Hz100, "100Hz" }, { FilterCode.Hz150, "150Hz" },
-                { FilterCode.Hz200, "200Hz" }, { FilterCode.NotSupported, "" } };
+            // Replaces the base filter list so NoFilter2 is offered.
+            FilterOptions = new Dictionary<FilterCode, string>() { { FilterCode.NoFilter, "None" }, { FilterCode.NoFilter2, "None2" }, { FilterCode.F10, "10Hz" },
+                { FilterCode.F25, "25Hz" }, { FilterCode.F50, "50Hz" }, { FilterCode.F75, "75Hz" }, { FilterCode.F100, "100Hz" }, { FilterCode.F150, "150Hz" },
+                { FilterCode.F200, "200Hz" }, { FilterCode.Empty, "" } };
             // Adds 2000000 to the default baud list.
             Baudrates = new List<uint> { 2000000, 921600, 460800, 230400, 115200, 57600, 19200, 9600 };
         }

@@ -9,8 +9,8 @@ namespace ProductionOptionsLib
         {
             GyroRanges = AllGyroRangesRevB;
             // 2g–40g without 10g, matching the other 3025 models.
-            AccelRanges = new Dictionary<AccelRange, string> { { AccelRange.Range2g, "2g" }, { AccelRange.Range4g, "4g" }, { AccelRange.Range8g, "8g" },
-                { AccelRange.Range20g, "20g" }, { AccelRange.Range40g, "40g" }, { AccelRange.NotSupported, "" } };
+            AccelRanges = new Dictionary<AccelRange, string> { { AccelRange.A2, "2g" }, { AccelRange.A4, "4g" }, { AccelRange.A8, "8g" },
+                { AccelRange.A20, "20g" }, { AccelRange.A40, "40g" }, { AccelRange.Empty, "" } };
             HasMagnetometer = false;
         }
     }
