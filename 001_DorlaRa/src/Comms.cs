@@ -184,26 +184,26 @@ namespace DorlaRa
         {
             try
             {
-                await SendAsync(IMUCommands.BuildDecimationConfig(FunctionCodes.Configure, DeviceSettings.Decimation), timeOut);
-                await SendAsync(IMUCommands.BuildGyroRangeConfig(FunctionCodes.Configure, DeviceSettings.GyroRange), timeOut);
+                await SendAsync(IMUCommands.BuildDecimationConfig(FunctionCodes.Use, DeviceSettings.Decimation), timeOut);
+                await SendAsync(IMUCommands.BuildGyroRangeConfig(FunctionCodes.Use, DeviceSettings.GyroRange), timeOut);
 
                 if (this.ProductOptions.HasSettableAccel)
                 {
-                    await SendAsync(IMUCommands.BuildAccelRangeConfig(FunctionCodes.Configure, DeviceSettings.AccelRange), timeOut);
+                    await SendAsync(IMUCommands.BuildAccelRangeConfig(FunctionCodes.Use, DeviceSettings.AccelRange), timeOut);
                 }
 
                 if(this.ProductOptions.HasSettableAuxAccel)
                 {
-                    await SendAsync(IMUCommands.BuildAuxAccelRangeConfig(FunctionCodes.Configure, DeviceSettings.AuxAccelRange), timeOut);
+                    await SendAsync(IMUCommands.BuildAuxAccelRangeConfig(FunctionCodes.Use, DeviceSettings.AuxAccelRange), timeOut);
                 }
 
-                await SendAsync(IMUCommands.BuildFilterConfig(FunctionCodes.Configure, DeviceSettings.FilterCode), timeOut);
-                await SendAsync(IMUCommands.BuildDataOnOff(FunctionCodes.Configure, DeviceSettings.DataOnOff), timeOut);
+                await SendAsync(IMUCommands.BuildFilterConfig(FunctionCodes.Use, DeviceSettings.FilterCode), timeOut);
+                await SendAsync(IMUCommands.BuildDataOnOff(FunctionCodes.Use, DeviceSettings.DataOnOff), timeOut);
                 // MS3020_R_1_0 firmware is never sent the trigger mode command, neither here nor
                 // when reading.
                 if (FirmwareSeries != FirmwareSeriesType.MS3020_R_1_0)
                 {
-                    await SendAsync(IMUCommands.BuildTriggerModeOnOff(FunctionCodes.Configure, DeviceSettings.TriggerModeOnOff),timeOut);
+                    await SendAsync(IMUCommands.BuildTriggerModeOnOff(FunctionCodes.Use, DeviceSettings.TriggerModeOnOff),timeOut);
                 }
 
                 // The query is only evaluated by ToList below, so it takes the IsEnabled values as
@@ -212,13 +212,13 @@ namespace DorlaRa
 
                 // MS3020_R_1_0 uses the older data type command and all other series use the fixed
                 // form. This matches the choice made in ReadIMUInfoAsync, and the replies come
-                // back as DataTypesConfig and DataTypeConfigFixed respectively.
+                // back as DataTypesConfig and DataTypesConfigFixed respectively.
                 if(FirmwareSeries == FirmwareSeriesType.MS3020_R_1_0)
-                    await SendAsync(IMUCommands.BuildDataTypesConfig(FunctionCodes.Configure,dataTypes.ToList()), timeOut);
+                    await SendAsync(IMUCommands.BuildDataTypesConfig(FunctionCodes.Use,dataTypes.ToList()), timeOut);
                 else
-                    await SendAsync(IMUCommands.BuildDataTypesConfigFixed(FunctionCodes.Configure,dataTypes.ToList()),timeOut);
+                    await SendAsync(IMUCommands.BuildDataTypesConfigFixed(FunctionCodes.Use,dataTypes.ToList()),timeOut);
 
-                await SendAsync(IMUCommands.BuildBaudRateConfig(FunctionCodes.Configure, DeviceSettings.Baudrate), timeOut);
+                await SendAsync(IMUCommands.BuildBaudRateConfig(FunctionCodes.Use, DeviceSettings.Baudrate), timeOut);
             }
             catch (System.OperationCanceledException)
             {
@@ -232,7 +232,7 @@ namespace DorlaRa
         {
             try
             {
-                await SendAsync(IMUCommands.BuildConfigAll(FunctionCodes.SetStartup), timeOut);
+                await SendAsync(IMUCommands.BuildConfigAll(FunctionCodes.Save), timeOut);
             }
             catch (System.OperationCanceledException)
             {
@@ -245,7 +245,7 @@ namespace DorlaRa
         {
             try
             {
-                await SendAsync(IMUCommands.BuildConfigAll(FunctionCodes.RetrieveStartup), timeOut);
+                await SendAsync(IMUCommands.BuildConfigAll(FunctionCodes.Load), timeOut);
             }
             catch (System.OperationCanceledException)
             {
@@ -257,7 +257,7 @@ namespace DorlaRa
         {
             try
             {
-                await SendAsync(IMUCommands.BuildConfigAll(FunctionCodes.ResetFactory), timeOut);
+                await SendAsync(IMUCommands.BuildConfigAll(FunctionCodes.Reset), timeOut);
             }
             catch (System.OperationCanceledException)
             {
@@ -295,27 +295,27 @@ namespace DorlaRa
             try
             {
                 await SendAsync(IMUCommands.BuildGetInternalSampleRate(), timeOut);
-                await SendAsync(IMUCommands.BuildDecimationConfig(FunctionCodes.Query, 0), timeOut);
-                await SendAsync(IMUCommands.BuildBaudRateConfig(FunctionCodes.Query, 0), timeOut);
-                await SendAsync(IMUCommands.BuildGyroRangeConfig(FunctionCodes.Query, GyroRange.Range250dps), timeOut);
+                await SendAsync(IMUCommands.BuildDecimationConfig(FunctionCodes.Request, 0), timeOut);
+                await SendAsync(IMUCommands.BuildBaudRateConfig(FunctionCodes.Request, 0), timeOut);
+                await SendAsync(IMUCommands.BuildGyroRangeConfig(FunctionCodes.Request, GyroRange.G240), timeOut);
 
                 if (ProductOptions.HasSettableAccel)
-                    await SendAsync(IMUCommands.BuildAccelRangeConfig(FunctionCodes.Query, AccelRange.Range16G), timeOut);
+                    await SendAsync(IMUCommands.BuildAccelRangeConfig(FunctionCodes.Request, AccelRange.A15), timeOut);
 
                 if (ProductOptions.HasSettableAuxAccel)
-                    await SendAsync(IMUCommands.BuildAuxAccelRangeConfig(FunctionCodes.Query, AccelRange.Range16G), timeOut);
+                    await SendAsync(IMUCommands.BuildAuxAccelRangeConfig(FunctionCodes.Request, AccelRange.A15), timeOut);
 
-                await SendAsync(IMUCommands.BuildFilterConfig(FunctionCodes.Query, FilterCode.NoLowPassFilter), timeOut);
+                await SendAsync(IMUCommands.BuildFilterConfig(FunctionCodes.Request, FilterCode.NoFilter), timeOut);
 
                 if (FirmwareSeries == FirmwareSeriesType.MS3020_R_1_0)
-                    await SendAsync(IMUCommands.BuildDataTypesConfig(FunctionCodes.Query, new List<DataType>()), timeOut);
+                    await SendAsync(IMUCommands.BuildDataTypesConfig(FunctionCodes.Request, new List<DataType>()), timeOut);
                 else
-                    await SendAsync(IMUCommands.BuildDataTypesConfigFixed(FunctionCodes.Query, new List<DataType>()), timeOut);
+                    await SendAsync(IMUCommands.BuildDataTypesConfigFixed(FunctionCodes.Request, new List<DataType>()), timeOut);
 
-                await SendAsync(IMUCommands.BuildDataOnOff(FunctionCodes.Query, 0), timeOut);
+                await SendAsync(IMUCommands.BuildDataOnOff(FunctionCodes.Request, 0), timeOut);
 
                 if (FirmwareSeries != FirmwareSeriesType.MS3020_R_1_0)
-                    await SendAsync(IMUCommands.BuildTriggerModeOnOff(FunctionCodes.Query, 0), timeOut);
+                    await SendAsync(IMUCommands.BuildTriggerModeOnOff(FunctionCodes.Request, 0), timeOut);
             }
             catch (System.OperationCanceledException)
             {
@@ -486,7 +486,7 @@ namespace DorlaRa
                     WaitingForACK = false;
                     break;
 
-                case Packet.CommandType.Data:
+                case Packet.CommandType.IMU_DATA:
                     SampleCount++;
                     var data = IMUData.ProcessDataMessage(msg);
 
@@ -499,30 +499,30 @@ namespace DorlaRa
                         {
                             switch (item.Code)
                             {
-                                case (int)DataType.pressure:
+                                case (int)DataType.ScaledPressure:
                                     vm.Pressure = item.Data[0];
                                     break;
-                                case (int)DataType.temperature:
+                                case (int)DataType.ScaledTemperature:
                                     vm.Temperature = item.Data[0];
                                     break;
-                                case (int)DataType.deltaAngle:
+                                case (int)DataType.DeltaTheta:
                                     if (!vm.IsRawPlot)
                                         vm.Plots.Update(item.Data, 0);
                                     break;
-                                case (int)DataType.deltaVelocity:
+                                case (int)DataType.DeltaVelocity:
                                     if (!vm.IsRawPlot)
                                         vm.Plots.Update(item.Data, 1);
                                     break;
-                                case (int)DataType.cfCompensated2:
+                                case (int)DataType.ScaledMag:
                                     if (!vm.IsRawPlot)
                                         vm.Plots.Update(item.Data, 2);
                                     break;
-                                case (int)DataType.raw:
+                                case (int)DataType.MS3020Raw:
                                     // Raw data updates the plots even when IsRawPlot is off,
                                     // unlike the three cases above, which are skipped while it is
                                     // on. The raw item must hold at least 34 values for the
                                     // indexes used here.
-                                    vm.Plots.Update(data.Data.First().Data);
+                                    vm.Plots.Update(item.Data);
                                     vm.Pressure = item.Data[33];
                                     vm.Temperature = (item.Data[26] + item.Data[27] + item.Data[28]) / 3.0;
                                     break;
@@ -574,18 +574,18 @@ namespace DorlaRa
         {
             ACKCode ackCode = Packet.ProcessACK(msg);
 
-            if (ackCode != ACKCode.ACK)
+            if (ackCode != ACKCode.OK)
             {
                 return false;
             }
 
             // Only replies whose byte at index 3 is above 4 are parsed. Shorter ones count as a
             // plain acknowledgement and return true.
-            if ((ackCode == ACKCode.ACK) && (msg[3] > 4))
+            if ((ackCode == ACKCode.OK) && (msg[3] > 4))
             {
                 switch (IMUCommands.GetCommandCode(msg))
                 {
-                    case IMUOutput.SampleRateInternal:
+                    case IMUOutput.GetInternalRate:
                         DeviceSettings.InternalSampleRate = IMUCommands.ParseInternalRate(msg);
                         break;
                     case IMUOutput.SampleRateConfig:
@@ -597,7 +597,7 @@ namespace DorlaRa
                     case IMUOutput.AccelRangeConfig:
                         DeviceSettings.AccelRange = IMUCommands.ParseAccelRangeConfigReply(msg);
                         break;
-                    case IMUOutput.Aux_AccelRangeConfig:
+                    case IMUOutput.AuxAccelRangConfig:
                         DeviceSettings.AuxAccelRange = IMUCommands.ParseAccelRangeConfigReply(msg);
                         break;
                     case IMUOutput.GyroRangeConfig:
@@ -606,10 +606,10 @@ namespace DorlaRa
                     case IMUOutput.FilterConfig:
                         DeviceSettings.FilterCode = IMUCommands.ParseFilterConfigReply(msg);
                         break;
-                    case IMUOutput.TurnOnDataOut:
+                    case IMUOutput.DataOnOff:
                         DeviceSettings.DataOnOff = IMUCommands.ParseDataOnOffReply(msg);
                         break;
-                    case IMUOutput.TurnOnDataTaggedWithTrigger:
+                    case IMUOutput.TriggerModeOnOff:
                         DeviceSettings.TriggerModeOnOff = IMUCommands.ParseTriggerModeOnOffReply(msg);
                         break;
                     // Every available data type line is set from the reply. Lines that the reply
@@ -630,7 +630,7 @@ namespace DorlaRa
                         }
                         break;
 
-                    case IMUOutput.DataTypeConfigFixed:
+                    case IMUOutput.DataTypesConfigFixed:
                         List<DataType> dataTypesFixed = IMUCommands.ParseDataTypeConfigFixedReply(msg);
                         foreach (var item in ProductOptions.AvailableDataTypes)
                         {
@@ -664,17 +664,17 @@ namespace DorlaRa
 
             ACKCode ackCode = Packet.ProcessACK(msg);
 
-            if (ackCode != ACKCode.ACK)
+            if (ackCode != ACKCode.OK)
             {
                 vm.Logger.Error("NACK received. Error Code: " + ackCode.ToString());
                 return false;
             }
 
-            if ((ackCode == ACKCode.ACK) && (msg[3] > 4))
+            if ((ackCode == ACKCode.OK) && (msg[3] > 4))
             {
                 switch (BaseCommands.GetCommandCode(msg))
                 {
-                    case BaseOutput.ProductName:
+                    case BaseOutput.GetDeviceModel:
                         DeviceSettings.ProductName = BaseCommands.ParseDeviceSetting(msg, true);
                         // Each product name reply builds a new ProductOptions, so data type
                         // selections made before it are replaced.
@@ -683,24 +683,24 @@ namespace DorlaRa
                         {
                             // Each line is inserted at index 0, so these appear at the top in the
                             // reverse of the order written here.
-                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.raw, Desc = "Raw" });
-                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3013_Y_Gyro, Desc = "MS3013 Y Gyros" });
-                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3012_Gyro, Desc = "MS3012 Gyros" });
-                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3050_GYRO_Z, Desc = "MS3050 Z Gyros" });
-                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3050_Gyros, Desc = "MS3050 Gyros" });
-                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3050_IND, Desc = "MS3050 Individual" });
+                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3020Raw, Desc = "Raw" });
+                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3013YGyros, Desc = "MS3013 Y Gyros" });
+                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3012Gyros, Desc = "MS3012 Gyros" });
+                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3050ZGyros, Desc = "MS3050 Z Gyros" });
+                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3050Gyros, Desc = "MS3050 Gyros" });
+                            ProductOptions.AvailableDataTypes.Insert(0,new DataTypeLine { IsEnabled = false, DataType = DataType.MS3050Individual, Desc = "MS3050 Individual" });
                         }
 
                         if (_useSn)
                         {
-                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.serialNumber, Desc = "Serial Number" });
+                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.SerialNumber, Desc = "Serial Number" });
                         }
                         
                         if (_useCbit1)
                         {
-                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.built_in_test, Desc = "CBIT1" });
-                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.BIT_AccelTemp, Desc = "BIT_AccelTemp" });
-                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.BIT_Gyro, Desc = "BIT_Gyro" });
+                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.CBIT1, Desc = "CBIT1" });
+                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.MS3025BitAccelTemp, Desc = "BIT_AccelTemp" });
+                            ProductOptions.AvailableDataTypes.Add(new DataTypeLine { IsEnabled = false, DataType = DataType.MS3025BitGyro, Desc = "BIT_Gyro" });
                         }
 
                         // Lines added after this point are hooked through
@@ -709,12 +709,13 @@ namespace DorlaRa
                         {
                             l.PropertyChanged += ItemPropertyChanged;
                         }
+                        ProductOptions.AvailableDataTypes.CollectionChanged += AvailableDataTypes_CollectionChanged;
 
                         break;
-                    case BaseOutput.SerialNumber:
+                    case BaseOutput.GetDeviceSN:
                         DeviceSettings.SerialNumber = BaseCommands.ParseDeviceSetting(msg, true);
                         break;
-                    case BaseOutput.FirmwareVersion:
+                    case BaseOutput.GetDeviceFW:
                         DeviceSettings.FirmwareVersion = BaseCommands.ParseDeviceSetting(msg, true);
                         // "R_1_0_" selects MS3020_R_1_0 only for MS3020 products. "R_1_1_" selects
                         // MS3020_R_1_1 for any product, and anything else falls back to Generic.
@@ -731,10 +732,10 @@ namespace DorlaRa
                             FirmwareSeries = FirmwareSeriesType.Generic;
                         }
                         break;
-                    case BaseOutput.CalDate:
+                    case BaseOutput.GetDeviceCal:
                         DeviceSettings.CalDate = BaseCommands.ParseDeviceSetting(msg, true);
                         break;
-                    case BaseOutput.DeviceCommands:
+                    case BaseOutput.GetDeviceCommands:
                         DeviceSettings.Commands = BaseCommands.ParseDeviceStructures(msg);
                         break;
 
@@ -793,21 +794,21 @@ namespace DorlaRa
 
 
         /// <summary>
-        /// Single requires exactly one line each for temperature, deltaAngle, deltaVelocity and
-        /// BuiltInTestTime, and throws otherwise. Pressure and cfCompensated2 may be absent, and
+        /// Single requires exactly one line each for ScaledTemperature, DeltaTheta, DeltaVelocity and
+        /// TimeStamp, and throws otherwise. ScaledPressure and ScaledMag may be absent, and
         /// then count as not selected.
         /// </summary>
         public void ItemPropertyChanged(Object sender, PropertyChangedEventArgs e)
         {
 
-            vm.IsTemperatureSelected = ProductOptions.AvailableDataTypes.Where(x => x.DataType == DataType.temperature).Single().IsEnabled;
-            vm.IsPressureSelected = ProductOptions.AvailableDataTypes.Where(x => x.DataType == DataType.pressure).SingleOrDefault()?.IsEnabled ?? false;
-            vm.Plots.PlotViews[0].IsEnabled = ProductOptions.AvailableDataTypes.Where(x => x.DataType== DataType.deltaAngle).Single().IsEnabled;
-            vm.Plots.PlotViews[1].IsEnabled = ProductOptions.AvailableDataTypes.Where(x => x.DataType == DataType.deltaVelocity).Single().IsEnabled;
+            vm.IsTemperatureSelected = ProductOptions.AvailableDataTypes.Where(x => x.DataType == DataType.ScaledTemperature).Single().IsEnabled;
+            vm.IsPressureSelected = ProductOptions.AvailableDataTypes.Where(x => x.DataType == DataType.ScaledPressure).SingleOrDefault()?.IsEnabled ?? false;
+            vm.Plots.PlotViews[0].IsEnabled = ProductOptions.AvailableDataTypes.Where(x => x.DataType== DataType.DeltaTheta).Single().IsEnabled;
+            vm.Plots.PlotViews[1].IsEnabled = ProductOptions.AvailableDataTypes.Where(x => x.DataType == DataType.DeltaVelocity).Single().IsEnabled;
 
-            vm.Plots.PlotViews[2].IsEnabled = ProductOptions.AvailableDataTypes.Where(x => x.DataType== DataType.cfCompensated2).SingleOrDefault()?.IsEnabled ?? false;
+            vm.Plots.PlotViews[2].IsEnabled = ProductOptions.AvailableDataTypes.Where(x => x.DataType== DataType.ScaledMag).SingleOrDefault()?.IsEnabled ?? false;
 
-            vm.IsTimeStampSelected = ProductOptions.AvailableDataTypes.Single(x => x.DataType == DataType.BuiltInTestTime).IsEnabled;
+            vm.IsTimeStampSelected = ProductOptions.AvailableDataTypes.Single(x => x.DataType == DataType.TimeStamp).IsEnabled;
         }
         
         #endregion

@@ -21,6 +21,8 @@ namespace DorlaRa
             // stops the window from being created.
             DataContext = new ViewModel();
             this.Loaded += MainWindow_Loaded;
+            // Saves port, baud rate and folder for the next run.
+            this.Closing += (sender, e) => ((ViewModel)DataContext).WindowClosingCommand.Execute(null);
         }
 
         /// <summary>
