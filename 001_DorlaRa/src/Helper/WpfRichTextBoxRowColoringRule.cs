@@ -9,14 +9,14 @@ namespace DorlaRa.Helper
     /// </summary>
     public class WpfRichTextBoxRowColoringRule
     {
+        private readonly ConditionExpression condition;
+
         public WpfRichTextBoxRowColoringRule(string condition, string fontColor, string backgroundColor)
         {
-            Condition = ConditionParser.ParseExpression(condition);
+            this.condition = ConditionParser.ParseExpression(condition);
             FontColor = fontColor;
             BackgroundColor = backgroundColor;
         }
-
-        public ConditionExpression Condition { get; }
 
         public string FontColor { get; }
 
@@ -24,7 +24,7 @@ namespace DorlaRa.Helper
 
         public bool Matches(LogEventInfo logEvent)
         {
-            return true.Equals(Condition.Evaluate(logEvent));
+            return true.Equals(condition.Evaluate(logEvent));
         }
     }
 }

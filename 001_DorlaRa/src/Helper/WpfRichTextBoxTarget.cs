@@ -17,16 +17,6 @@ namespace DorlaRa.Helper
     /// </summary>
     public class WpfRichTextBoxTarget : TargetWithLayout
     {
-        /// <summary>
-        /// Used after RowColoringRules when UseDefaultRowColoringRules is set.
-        /// </summary>
-        private static readonly WpfRichTextBoxRowColoringRule[] DefaultRowColoringRules =
-        {
-            new WpfRichTextBoxRowColoringRule("level == LogLevel.Fatal", "White", "Red"),
-            new WpfRichTextBoxRowColoringRule("level == LogLevel.Error", "Red", "Transparent"),
-            new WpfRichTextBoxRowColoringRule("level == LogLevel.Warn", "Orange", "Transparent"),
-        };
-
         public string ControlName { get; set; }
 
         public string FormName { get; set; }
@@ -38,6 +28,9 @@ namespace DorlaRa.Helper
         /// </summary>
         public int MaxLines { get; set; }
 
+        /// <summary>
+        /// This target has no built-in rules, so only RowColoringRules colour the lines.
+        /// </summary>
         public bool UseDefaultRowColoringRules { get; set; }
 
         public IList<WpfRichTextBoxRowColoringRule> RowColoringRules { get; } = new List<WpfRichTextBoxRowColoringRule>();
@@ -45,8 +38,7 @@ namespace DorlaRa.Helper
         protected override void Write(LogEventInfo logEvent)
         {
             string message = RenderLogEvent(Layout, logEvent);
-            var rules = UseDefaultRowColoringRules ? RowColoringRules.Concat(DefaultRowColoringRules) : RowColoringRules;
-            var rule = rules.FirstOrDefault(r => r.Matches(logEvent));
+            var rule = RowColoringRules.FirstOrDefault(r => r.Matches(logEvent));
 
             // Events come from the logging thread; the box may only be touched on the UI thread.
             Application.Current?.Dispatcher.BeginInvoke(new Action(() => AppendLine(message, rule)));
