@@ -15,16 +15,16 @@ namespace Tests
         /// A command reply: an ACK field (bytes 4-7, the ACK code at 7), the reply code at 8, the
         /// field length at 9 and the data from 10.
         /// </summary>
-        public static List<byte> ReplyWithAck(byte commandType, byte code, ACKCode ack, byte fieldLength, params byte[] data)
+        public static List<byte> ReplyWithAck(byte commandType, byte code, ACKCode ack, params byte[] data)
         {
-            var payload = new List<byte> { 0xF0, 0x02, (byte)(code - 0x80), (byte)ack, code, fieldLength };
+            var payload = new List<byte> { 0xF0, 0x02, (byte)(code - 0x80), (byte)ack, code, (byte)data.Length };
             payload.AddRange(data);
             return Frame(commandType, payload);
         }
 
         public static List<byte> Reply(byte commandType, byte code, params byte[] data)
         {
-            return ReplyWithAck(commandType, code, ACKCode.OK, (byte)data.Length, data);
+            return ReplyWithAck(commandType, code, ACKCode.OK, data);
         }
 
         /// <summary>

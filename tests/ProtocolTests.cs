@@ -104,9 +104,9 @@ namespace Tests
         [Fact]
         public void Framing_NackGivesItsCodeAndText()
         {
-            var ack = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, ACKCode.OK, 0);
-            var nack = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, ACKCode.UnknownStructure, 0);
-            var unknown = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, (ACKCode)9, 0);
+            var ack = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, ACKCode.OK);
+            var nack = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, ACKCode.UnknownStructure);
+            var unknown = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, (ACKCode)9);
 
             Assert.Equal("ACK", Packet.ProcessACKxxx(ack));
             Assert.Equal(ACKCode.UnknownStructure, Packet.ProcessACK(nack));
