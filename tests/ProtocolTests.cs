@@ -173,9 +173,9 @@ namespace Tests
                 .Concat(Enumerable.Repeat(SensorType.GyroZ, 5)).Concat(Enumerable.Repeat(SensorType.AccelX, 3))
                 .Concat(Enumerable.Repeat(SensorType.AccelY, 3)).Concat(Enumerable.Repeat(SensorType.AccelZ, 4))
                 .Concat(Enumerable.Repeat(SensorType.Temp, 3))
-                .Concat(new[] { SensorType.MagX, SensorType.MagY, SensorType.MagZ, SensorType.Pressure });
+                .Concat(new[] { SensorType.Ignore, SensorType.MagX, SensorType.MagY, SensorType.MagZ, SensorType.Pressure });
             Assert.Equal(expected, values.Data.Select(d => d.Type));
-            Assert.Equal(raw.Take(29).Concat(raw.Skip(30)).Select(f => (double)f), values.GetAllSensorData());
+            Assert.Equal(raw.Select(f => (double)f), values.GetAllSensorData());
             Assert.Equal(27.0, values.GetSensorValue(SensorType.Temp));
             Assert.Equal(33.0, values.GetSensorValue(SensorType.Pressure));
             Assert.Null(values.GetSensorValue(SensorType.Voltage));

@@ -184,10 +184,11 @@ namespace TALVEVEX
                         for (int i = 22; i < 26; ++i)
                             dp.Data.Add(new Data(SensorType.AccelZ, SensorData.Data[i]));
 
-                        // Indices 26 to 28 are temperature. Index 29 is never emitted, so
+                        // Indices 26 to 28 are temperature. Index 29 is tagged Ignore, and
                         // magnetometer values start at 30.
                         for (int i = 26; i < 29; ++i)
                             dp.Data.Add(new Data(SensorType.Temp, SensorData.Data[i]));
+                        dp.Data.Add(new Data(SensorType.Ignore, SensorData.Data[29]));
 
                         dp.Data.Add(new Data(SensorType.MagX, SensorData.Data[30]));
                         dp.Data.Add(new Data(SensorType.MagY, SensorData.Data[31]));
