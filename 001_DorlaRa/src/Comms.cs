@@ -339,12 +339,13 @@ namespace DorlaRa
 
                     vm.Pressure = 0;
                     vm.Temperature = 0;
+                    // A new Parser is made for each connection, before the port can raise
+                    // DataReceived.
+                    parser = new Parser();
                     serialPort = new SerialPort(CurrentComPort, (int)CurrentBaudRate);
                     serialPort.DataReceived += HandleIncomingData;
 
                     serialPort.Open();
-                    // A new Parser is made for each connection.
-                    parser = new Parser();
 
                     // This is set before the reads so the Read, Write, Save, Reset and Load
                     // commands are refreshed for the new state.
@@ -408,11 +409,11 @@ namespace DorlaRa
 
                 Send(msg);
 
-                var source = new CancellationTokenSource(TimeSpan.FromSeconds(2));
+                var source = new CancellationTokenSource(TimeSpan.FromSeconds(timeout));
                 var token = source.Token;
 
                 // This loops until ProcessMessage clears WaitingForACK on the serial thread, or
-                // until two seconds pass. On timeout, ThrowIfCancellationRequested raises
+                // until timeout seconds pass. On timeout, ThrowIfCancellationRequested raises
                 // OperationCanceledException, which the await passes on to the calling method.
                 await Task.Run(() =>
                 {
@@ -422,8 +423,10 @@ namespace DorlaRa
                     }
                 });
             }
-            catch (InvalidOperationException)
+            catch (InvalidOperationException e)
             {
+                // A closed port ends the sequence as a missing reply does, in the caller's catch.
+                throw new OperationCanceledException(e.Message, e);
             }
         }
 
@@ -470,8 +473,8 @@ namespace DorlaRa
             {
                 case Packet.CommandType.Base:
                     vm.Logger.Trace("RX:  " + ToHex(msg));
-                    WaitingForACK = false;
                     ProcessBaseMessage(msg);
+                    WaitingForACK = false;
                     break;
 
                 case Packet.CommandType.IMU:

@@ -122,6 +122,7 @@ namespace DorlaRa
                 }
                 catch (System.Exception e)
                 {
+                    fStream?.Close();
                     System.Windows.MessageBox.Show(e.Message);
                 }
             }
@@ -142,7 +143,7 @@ namespace DorlaRa
         {
             try
             {
-                fStream.WriteLine(Format(data));
+                fStream.Write(Format(data));
             }
             catch (System.ObjectDisposedException)
             {
