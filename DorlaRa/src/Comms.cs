@@ -582,9 +582,9 @@ namespace DorlaRa
                 return false;
             }
 
-            // Only replies whose byte at index 3 is above 4 are parsed. Shorter ones count as a
+            // Only replies whose payload length is above 4 are parsed. Shorter ones count as a
             // plain acknowledgement and return true.
-            if ((ackCode == ACKCode.OK) && (msg[3] > 4))
+            if ((ackCode == ACKCode.OK) && (msg[Packet.PayloadSize_IDX] > 4))
             {
                 switch (IMUCommands.GetCommandCode(msg))
                 {
@@ -673,7 +673,7 @@ namespace DorlaRa
                 return false;
             }
 
-            if ((ackCode == ACKCode.OK) && (msg[3] > 4))
+            if ((ackCode == ACKCode.OK) && (msg[Packet.PayloadSize_IDX] > 4))
             {
                 switch (BaseCommands.GetCommandCode(msg))
                 {

@@ -235,11 +235,11 @@ namespace DorlaRa
         public DeviceSettings()
         {
             // These are assigned through the properties, so their setters run. The enum default of
-            // 0 is replaced with 0xFF.
-            FilterCode = (FilterCode)0xFF;
-            AccelRange = (AccelRange)0xFF;
-            GyroRange = (GyroRange)0xFF;
-            AuxAccelRange = (AccelRange)0xFF;
+            // 0 is replaced with Empty.
+            FilterCode = FilterCode.Empty;
+            AccelRange = AccelRange.Empty;
+            GyroRange = GyroRange.Empty;
+            AuxAccelRange = AccelRange.Empty;
         }
 
         #region INotifyPropertyChanged

@@ -18,8 +18,8 @@ namespace TALVEVEX
 
             // Fields start after the 4-byte header; byte 3 is the payload length in bytes, counted
             // down by each field's full size.
-            int index = 4;
-            int fieldCount = msg[3];
+            int index = Packet.HeaderSize;
+            int fieldCount = msg[Packet.PayloadSize_IDX];
 
             while( fieldCount > 0)
             {

@@ -60,7 +60,7 @@ namespace TALVEVEX
                                                   (byte) (value >> 0) };
             // Overwrites the placeholder length with the real payload size: 12 bytes minus the
             // 4-byte header gives 8.
-            command[3] = (byte)(command.Count() - 4);
+            command[Packet.PayloadSize_IDX] = (byte)(command.Count() - Packet.HeaderSize);
             Packet.AddCheckSum(command);
             return command;
         }
@@ -72,7 +72,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x02,                         
-                                                  0x05,                         
+                                                  (byte)BaseInput.GetDeviceModel,                         
                                                   0x00                          
                                                   };
             Packet.AddCheckSum(command);
@@ -85,7 +85,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x02,                         
-                                                  0x06,                         
+                                                  (byte)BaseInput.GetDeviceSN,                         
                                                   0x00                          
                                                   };
             Packet.AddCheckSum(command);
@@ -98,7 +98,7 @@ namespace TALVEVEX
                                                      Packet.START_OF_PACKET,
                                                      CommandType,
                                                      0x02,
-                                                     0x07,
+                                                     (byte)BaseInput.GetDeviceFW,
                                                      0x00  };
             Packet.AddCheckSum(command);
             return command;
@@ -119,7 +119,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x02,                         
-                                                  0x08,                         
+                                                  (byte)BaseInput.GetDeviceCal,                         
                                                   0x00                          
                                                   };
             Packet.AddCheckSum(command);
@@ -133,7 +133,7 @@ namespace TALVEVEX
                                                     Packet.START_OF_PACKET,        
                                                     CommandType,
                                                     0x02,                         
-                                                    0x04,
+                                                    (byte)BaseInput.DeviceReset,
                                                     0x00                                                    
                                                     };
             Packet.AddCheckSum(command);
@@ -147,7 +147,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x02,                         
-                                                  0x01,          //(1,1)                         
+                                                  (byte)BaseInput.BIT,          //(1,1)                         
                                                   0x00                          
                                                   };
             Packet.AddCheckSum(command);

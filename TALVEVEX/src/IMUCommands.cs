@@ -36,7 +36,7 @@ namespace TALVEVEX
                                                  Packet.START_OF_PACKET,        
                                                  CommandType,
                                                  0x02,                         
-                                                 0x06,                         
+                                                 (byte)IMUInput.GetInternalRate,                         
                                                  0x00                          
                                                  };
             Packet.AddCheckSum(command);
@@ -53,7 +53,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,        
                                                   CommandType,
                                                   0x05,                         
-                                                  0x04,                         
+                                                  (byte)IMUInput.SampleRateConfig,                         
                                                   0x03,                         
                                                   (byte)code,
                                                   (byte) (decimation >> 8),
@@ -68,7 +68,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x04,                         
-                                                   0x03,                         
+                                                   (byte)IMUInput.FilterConfig,                         
                                                    0x02,                         
                                                    (byte)code, 
                                                    (byte)filterCode};
@@ -82,7 +82,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x04,                         
-                                                   0x08,                         
+                                                   (byte)IMUInput.GyroRangeConfig,                         
                                                    0x02,                         
                                                    (byte)code, 
                                                    (byte)gyroRange};
@@ -100,7 +100,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x03,                         
-                                                   0x09,                         
+                                                   (byte)IMUInput.ConfigAll,                         
                                                    0x01,                         
                                                    (byte)code
                                                    };
@@ -114,7 +114,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x04,                         
-                                                   0x07,                         
+                                                   (byte)IMUInput.AccelRangeConfig,                         
                                                    0x02,                         
                                                    (byte)code, 
                                                    (byte)accelRange};
@@ -128,7 +128,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x04,                         
-                                                   0x0D,                         
+                                                   (byte)IMUInput.AuxAccelRangeConfig,                         
                                                    0x02,                         
                                                    (byte)code, 
                                                    (byte)accelRange};
@@ -147,7 +147,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x07,
-                                                   0x01,                         
+                                                   (byte)IMUInput.BaudRateConfig,                         
                                                    0x05,                         
                                                    (byte)code,
                                                    (byte) (baudRate >> 24),
@@ -164,7 +164,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x04,                         
-                                                   0x0A,                         
+                                                   (byte)IMUInput.DataOnOff,                         
                                                    0x02,                         
                                                    (byte)code, 
                                                    onOff};
@@ -178,7 +178,7 @@ namespace TALVEVEX
                                                    Packet.START_OF_PACKET,        
                                                    CommandType,
                                                    0x04,                         
-                                                   0x0B,                         
+                                                   (byte)IMUInput.TriggerModeOnOff,                         
                                                    0x02,                         
                                                    (byte)code, 
                                                    onOff};
@@ -198,7 +198,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,
                                                   CommandType,
                                                   0x00,                         
-                                                  0x05,
+                                                  (byte)IMUInput.DataTypesConfig,
                                                   0x00,                         
                                                   (byte)code,
                                                   0x00,                         
@@ -229,7 +229,7 @@ namespace TALVEVEX
                                                   Packet.START_OF_PACKET,
                                                   CommandType,
                                                   0x00,                         
-                                                  0x0C,
+                                                  (byte)IMUInput.DataTypesConfigFixed,
                                                   0x00,                         
                                                   (byte)code
                                                 };

@@ -20,12 +20,12 @@ namespace TALVEVEX
             dp.Data = new List<SensorData>();
 
             // A zero length gives a packet with an empty Data list and a null TimeStamp.
-            int dataSize = (int)msg[3];
+            int dataSize = msg[Packet.PayloadSize_IDX];
 
             // Fields are walked by their own length bytes, so a length that disagrees with the
             // payload shifts every later field. A short message makes Array.Copy throw rather than
             // return part of a packet.
-            int offset = 4;
+            int offset = Packet.HeaderSize;
             while (dataSize > 0)
             {
                 // A field takes its payload length plus 2 bytes for the code and length. For
@@ -44,7 +44,7 @@ namespace TALVEVEX
                 
                 // The 0x88 field holds the timestamp and is kept apart from the sensor data. If it
                 // repeats, the last one wins.
-                if (field[0] == 0x88)
+                if (field[0] == (byte)DataType.TimeStamp)
                     dp.TimeStamp = new TimeStamp(field);
                 else
                     dp.Data.Add(IMUData.ProcessDataField(field));

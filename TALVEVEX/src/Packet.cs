@@ -44,8 +44,7 @@ namespace TALVEVEX {
         }
 
         public static string ProcessACKxxx(List<byte> msg) {
-            // FieldType_IDX + 3 is 7, the same byte ProcessACK reads through ACK_IDX.
-            switch (msg [Packet.FieldType_IDX + 3]) {
+            switch (msg [ACK_IDX]) {
             case 0:
                 return "ACK";
             case 1:
