@@ -64,7 +64,7 @@ namespace Tests
             Assert.Equal((ushort)4, IMUCommands.ParseSampleRateReply(Frames.Reply(Imu, (byte)IMUOutput.SampleRateConfig, 0x00, 0x04)));
             Assert.Equal(460800u, IMUCommands.ParseBaudRateReply(Frames.Reply(Imu, (byte)IMUOutput.BaudRateConfig, 0x00, 0x07, 0x08, 0x00)));
             Assert.Equal(GyroRange.G480, IMUCommands.ParseGyroRangeConfigReply(Frames.Reply(Imu, (byte)IMUOutput.GyroRangeConfig, 0x03)));
-            Assert.Equal(AccelRange.A8, IMUCommands.ParseAccelRangeConfigReply(Frames.Reply(Imu, (byte)IMUOutput.AuxAccelRangConfig, 0x02)));
+            Assert.Equal(AccelRange.A8, IMUCommands.ParseAccelRangeConfigReply(Frames.Reply(Imu, (byte)IMUOutput.AuxAccelRangeConfig, 0x02)));
             Assert.Equal(FilterCode.F50, IMUCommands.ParseFilterConfigReply(Frames.Reply(Imu, (byte)IMUOutput.FilterConfig, 0x02)));
             Assert.Equal((byte)1, IMUCommands.ParseDataOnOffReply(Frames.Reply(Imu, (byte)IMUOutput.DataOnOff, 0x01)));
             Assert.Equal((byte)0, IMUCommands.ParseTriggerModeOnOffReply(Frames.Reply(Imu, (byte)IMUOutput.TriggerModeOnOff, 0x00)));
@@ -108,10 +108,10 @@ namespace Tests
             var nack = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, ACKCode.UnknownStructure);
             var unknown = Frames.ReplyWithAck(Imu, (byte)IMUOutput.FilterConfig, (ACKCode)9);
 
-            Assert.Equal("ACK", Packet.ProcessACKxxx(ack));
+            Assert.Equal("ACK", Packet.ProcessACKText(ack));
             Assert.Equal(ACKCode.UnknownStructure, Packet.ProcessACK(nack));
-            Assert.Equal("NACK - Unknown Structure", Packet.ProcessACKxxx(nack));
-            Assert.Equal("NACK - Unknown Error Code", Packet.ProcessACKxxx(unknown));
+            Assert.Equal("NACK - Unknown Structure", Packet.ProcessACKText(nack));
+            Assert.Equal("NACK - Unknown Error Code", Packet.ProcessACKText(unknown));
         }
 
         static byte[] TimeStampField(double timeOfWeek, ushort week, ushort flags)

@@ -600,7 +600,7 @@ namespace DorlaRa
                     case IMUOutput.AccelRangeConfig:
                         DeviceSettings.AccelRange = IMUCommands.ParseAccelRangeConfigReply(msg);
                         break;
-                    case IMUOutput.AuxAccelRangConfig:
+                    case IMUOutput.AuxAccelRangeConfig:
                         DeviceSettings.AuxAccelRange = IMUCommands.ParseAccelRangeConfigReply(msg);
                         break;
                     case IMUOutput.GyroRangeConfig:

@@ -19,9 +19,9 @@ namespace TALVEVEX
             // Fields start after the 4-byte header; byte 3 is the payload length in bytes, counted
             // down by each field's full size.
             int index = Packet.HeaderSize;
-            int fieldCount = msg[Packet.PayloadSize_IDX];
+            int dataSize = msg[Packet.PayloadSize_IDX];
 
-            while( fieldCount > 0)
+            while( dataSize > 0)
             {
                 // Byte 1 of each field is its length excluding the code and length bytes, so a
                 // field with msg[index + 1] == 0x0E spans 16 bytes.
@@ -36,9 +36,9 @@ namespace TALVEVEX
 
 
                 // The loop ends only when the payload length is used up; a field running past the
-                // declared length leaves fieldCount negative and exits, while a zero length ends
+                // declared length leaves dataSize negative and exits, while a zero length ends
                 // at once with an empty list.
-                fieldCount  -= size;
+                dataSize  -= size;
                 index += size;
 
 

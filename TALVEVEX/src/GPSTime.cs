@@ -35,8 +35,8 @@ namespace TALVEVEX
             // Whole weeks since the epoch; a date before the epoch gives negative days, which the
             // uint cast wraps.
             uint gpsWeek = (uint)days.Days / 7;
-            double scendes = (date - ReferenceGPSEpoch.AddDays(gpsWeek * 7)).TotalSeconds;
-            return new GPStime(gpsWeek, scendes);
+            double seconds = (date - ReferenceGPSEpoch.AddDays(gpsWeek * 7)).TotalSeconds;
+            return new GPStime(gpsWeek, seconds);
         }
     }
 }

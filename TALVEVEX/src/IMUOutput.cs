@@ -5,6 +5,6 @@ namespace TALVEVEX
 	/// </summary>
 	public enum IMUOutput:int {BaudRateConfig=0x81,ConingAndScullingConfig,FilterConfig,SampleRateConfig,
 		DataTypesConfig,GetInternalRate,AccelRangeConfig,GyroRangeConfig,ConfigAll,DataOnOff,
-		TriggerModeOnOff,DataTypesConfigFixed,AuxAccelRangConfig,
+		TriggerModeOnOff,DataTypesConfigFixed,AuxAccelRangeConfig,
         SetInertialLabsMode=0xD0}
 }

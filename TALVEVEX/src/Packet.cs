@@ -43,7 +43,7 @@ namespace TALVEVEX {
             return (CommandCode)(msg[CommandCode_IDX]);
         }
 
-        public static string ProcessACKxxx(List<byte> msg) {
+        public static string ProcessACKText(List<byte> msg) {
             switch (msg [ACK_IDX]) {
             case 0:
                 return "ACK";
