@@ -602,7 +602,7 @@ namespace DorlaRa
             // Samples per second over the last window: 50 samples in 500 ms gives 50 / 500 × 1000
             // = 100. Zero elapsed milliseconds gives infinity, or NaN when no samples arrived. The
             // value is cut to float precision on the way.
-            SampleRate = (float)((double)Comms.SampleCount / (double)stopwatch.ElapsedMilliseconds * 1000.0);
+            SampleRate = (float)((double)Comms.SampleCount / stopwatch.ElapsedMilliseconds * 1000.0);
             // The count is cleared and the stopwatch restarted together, so the next window starts
             // from zero.
             Comms.SampleCount = 0;

@@ -200,7 +200,7 @@ namespace TALVEVEX
         public static List<string> ParseDeviceStructures(List<byte> reply)
         {
             List<string> retval = new List<string>();
-            int cmdCount = (int)reply[DataStartIndex - 1] / 2;
+            int cmdCount = reply[DataStartIndex - 1] / 2;
             for (int i = 0; i < cmdCount; i++)
             {
                 // Reverse turns the big-endian pair into the little-endian order BitConverter

@@ -20,14 +20,14 @@ namespace TALVEVEX
             foreach (var sensorData in this.Data)
             {
                 foreach (float item in sensorData.Data)
-                    toReturn.Add((double)item);
+                    toReturn.Add(item);
             }
 
             if (this.TimeStamp != null)
             {
-                toReturn.Add((double)this.TimeStamp.WeekNumber);
-                toReturn.Add((double)this.TimeStamp.TimeOfWeek);
-                toReturn.Add((double)this.TimeStamp.Flags);
+                toReturn.Add(this.TimeStamp.WeekNumber);
+                toReturn.Add(this.TimeStamp.TimeOfWeek);
+                toReturn.Add(this.TimeStamp.Flags);
             }
             return toReturn;
         }

@@ -24,8 +24,7 @@ namespace TALVEVEX
             DateTime DateTime_GPSWeek = ReferenceGPSEpoch.AddDays(weeknumber * 7);
             // One tick is 100 ns; the cast truncates, so 1.23456789 s becomes 12345678 ticks.
             long gpsTicks = (long)(seconds / 0.0000001D);
-            DateTime result = DateTime_GPSWeek.AddTicks(gpsTicks);
-            return result;
+            return DateTime_GPSWeek.AddTicks(gpsTicks);
         }
 
         public static GPStime DateTimeToGPS(DateTime date)

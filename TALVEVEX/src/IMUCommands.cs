@@ -253,20 +253,16 @@ namespace TALVEVEX
         /// </summary>
         public static ushort ParseInternalRate(List<byte> reply)
         {
-            ushort retval;
             byte[] temp = reply.Skip(DataStartIndex).Take(2).ToArray();
             System.Array.Reverse(temp);
-            retval = BitConverter.ToUInt16(temp, 0);
-            return retval;
+            return BitConverter.ToUInt16(temp, 0);
         }
 
         public static ushort ParseSampleRateReply(List<byte> reply)
         {
-            ushort retVal;
             byte[] temp = reply.Skip(DataStartIndex).Take(2).ToArray();
             System.Array.Reverse(temp);
-            retVal = BitConverter.ToUInt16(temp, 0);
-            return retVal;
+            return BitConverter.ToUInt16(temp, 0);
         }
 
         /// <summary>
@@ -275,42 +271,27 @@ namespace TALVEVEX
         /// </summary>
         public static GyroRange ParseGyroRangeConfigReply(List<byte> reply)
         {
-            GyroRange retVal;
-            IEnumerable<byte> ret = reply.Skip(DataStartIndex).Take(1);
-            retVal = (GyroRange)ret.First();
-            return retVal;
+            return (GyroRange)reply.Skip(DataStartIndex).Take(1).First();
         }
 
         public static FilterCode ParseFilterConfigReply(List<byte> reply)
         {
-            FilterCode retVal;
-            IEnumerable<byte> ret = reply.Skip(DataStartIndex).Take(1);
-            retVal = (FilterCode)ret.First();
-            return retVal;
+            return (FilterCode)reply.Skip(DataStartIndex).Take(1).First();
         }
 
         public static byte ParseDataOnOffReply(List<byte> reply)
         {
-            byte retVal;
-            IEnumerable<byte> ret = reply.Skip(DataStartIndex).Take(1);
-            retVal = (byte)ret.First();
-            return retVal;
+            return reply.Skip(DataStartIndex).Take(1).First();
         }
 
         public static byte ParseTriggerModeOnOffReply(List<byte> reply)
         {
-            byte retVal;
-            IEnumerable<byte> ret = reply.Skip(DataStartIndex).Take(1);
-            retVal = (byte)ret.First();
-            return retVal;
+            return reply.Skip(DataStartIndex).Take(1).First();
         }
 
         public static AccelRange ParseAccelRangeConfigReply(List<byte> reply)
         {
-            AccelRange retVal;
-            IEnumerable<byte> ret = reply.Skip(DataStartIndex).Take(1);
-            retVal = (AccelRange)ret.First();
-            return retVal;
+            return (AccelRange)reply.Skip(DataStartIndex).Take(1).First();
         }
 
         /// <summary>
@@ -318,11 +299,9 @@ namespace TALVEVEX
         /// </summary>
         public static uint ParseBaudRateReply(List<byte> reply)
         {
-            uint retVal;
             byte[] temp = reply.Skip(DataStartIndex).Take(4).ToArray();
             System.Array.Reverse(temp);
-            retVal = BitConverter.ToUInt32(temp, 0);
-            return retVal;
+            return BitConverter.ToUInt32(temp, 0);
         }
 
         public static List<DataType> ParseDataTypeConfigReply(List<byte> reply)

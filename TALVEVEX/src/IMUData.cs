@@ -30,7 +30,7 @@ namespace TALVEVEX
             {
                 // A field takes its payload length plus 2 bytes for the code and length. For
                 // example, a length byte of 12 gives a 14-byte field, which covers three floats.
-                int size = (int)msg[offset + 1] + 2;
+                int size = msg[offset + 1] + 2;
                 byte[] field = new byte[size];
                 // msg.ToArray() builds a new array for every field, so the cost grows with field
                 // count times message length.
@@ -39,8 +39,8 @@ namespace TALVEVEX
                 // dataSize is decreased by the whole field size, header included. The loop stops
                 // once it reaches zero or below, so a last field that overruns the stated length
                 // is still copied.
-                dataSize -= (int)size;
-                offset += (int)size;
+                dataSize -= size;
+                offset += size;
                 
                 // The 0x88 field holds the timestamp and is kept apart from the sensor data. If it
                 // repeats, the last one wins.
@@ -559,13 +559,13 @@ namespace TALVEVEX
         {
             List<double> ret = new List<double>();
 
-            int N = (int)field[1] / 4;
+            int N = field[1] / 4;
 
             for (int i = 0; i < N; ++i)
             {
                 byte[] intField = new byte[4];
-                Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                ret.Add((double)Packet.ProcessBigEndianFloat(intField));
+                Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                ret.Add(Packet.ProcessBigEndianFloat(intField));
             }
 
             return ret;
@@ -599,13 +599,13 @@ namespace TALVEVEX
                     {
                         // The float count comes from the length byte, for example 12 bytes gives 3
                         // floats. Any remainder is ignored.
-                        int N = (int)field[1] / 4;
+                        int N = field[1] / 4;
 
                         for (int i = 0; i < N; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
                         break;
                     }
@@ -613,7 +613,7 @@ namespace TALVEVEX
                     {
                         // Four payload bytes are read as a big-endian Int32 and stored as a float,
                         // which may lose precision once the value goes beyond 2^24.
-                        data.Data.Add((float)((Int32)(field[2] << 24) + (Int32)(field[3] << 16) + (Int32)(field[4] << 8) + (Int32)field[5]));
+                        data.Data.Add((float)((field[2] << 24) + (field[3] << 16) + (field[4] << 8) + field[5]));
                         break;
                     }
                 case 0x8B:  // Scaled Temperature
@@ -629,8 +629,7 @@ namespace TALVEVEX
                         // bytes, whatever the length byte says.
                         for (int i = 0; i < 12; ++i)
                         {
-                            Int16 tmpInt = (Int16)((field[2 + i * 2] << 8) + field[2 + i * 2 + 1]);
-                            data.Data.Add((float)tmpInt);
+                            data.Data.Add((float)(Int16)((field[2 + i * 2] << 8) + field[2 + i * 2 + 1]));
                         }
 
                         break;
@@ -639,21 +638,20 @@ namespace TALVEVEX
                     {
                         // A big-endian 32-bit counter, followed by a big-endian float at payload
                         // offset 4.
-                        int tmpTimer = (Int32)(field[2] << 24) + (Int32)(field[3] << 16) + (Int32)(field[4] << 8) + (Int32)field[5];
-                        data.Data.Add((float)tmpTimer);
+                        data.Data.Add((float)((field[2] << 24) + (field[3] << 16) + (field[4] << 8) + field[5]));
 
                         byte[] intField = new byte[4];
-                        Array.Copy((byte[])field, 6, intField, 0, 4);
-                        data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                        Array.Copy(field, 6, intField, 0, 4);
+                        data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         break;
                     }
                 case 0xBC: //  iam
                     {
                         byte[] intField = new byte[4];
-                        Array.Copy((byte[])field, 2, intField, 0, 4);
+                        Array.Copy(field, 2, intField, 0, 4);
                         // The first float fills three slots and is followed by six zeros. The
                         // second float fills the last three slots, for 12 values in all.
-                        float tmpFloat = (float)Packet.ProcessBigEndianFloat(intField);
+                        float tmpFloat = Packet.ProcessBigEndianFloat(intField);
                         data.Data.Add(tmpFloat);
                         data.Data.Add(tmpFloat);
                         data.Data.Add(tmpFloat);
@@ -665,8 +663,8 @@ namespace TALVEVEX
                         data.Data.Add(0);
 
                         intField = new byte[4];
-                        Array.Copy((byte[])field, 6, intField, 0, 4);
-                        float tmpFloatB = (float)Packet.ProcessBigEndianFloat(intField);
+                        Array.Copy(field, 6, intField, 0, 4);
+                        float tmpFloatB = Packet.ProcessBigEndianFloat(intField);
                         data.Data.Add(tmpFloatB);
                         data.Data.Add(tmpFloatB);
                         data.Data.Add(tmpFloatB);
@@ -674,13 +672,13 @@ namespace TALVEVEX
                     }
                 case 0xAA:  // Mag
                     {
-                        int N = (int)field[1] / 4;
+                        int N = field[1] / 4;
 
                         for (int i = 0; i < N; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
                         break;
                     }
@@ -689,8 +687,8 @@ namespace TALVEVEX
                         for (int i = 0; i < 19; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
 
                         // The 16-bit values start right after the 19 floats: 2 header bytes plus
@@ -705,8 +703,8 @@ namespace TALVEVEX
                         for (int i = 0; i < 10; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
 
                         // The 16-bit block begins after the 10 floats, at 2 + 40. The floats that
@@ -717,8 +715,8 @@ namespace TALVEVEX
                         for (int i = 0; i < 14; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4 + 160, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4 + 160, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
                         break;
                     }
@@ -727,8 +725,8 @@ namespace TALVEVEX
                         for (int i = 0; i < 10; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
 
                         for (int i = 0; i < 60; ++i)
@@ -738,8 +736,8 @@ namespace TALVEVEX
                         for (int i = 0; i < 16; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4 + 160, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4 + 160, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
 
                         break;
@@ -749,8 +747,8 @@ namespace TALVEVEX
                         for (int i = 0; i < 10; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
 
                         // 36 16-bit values span payload bytes 40 to 111, so the trailing floats
@@ -761,8 +759,8 @@ namespace TALVEVEX
                         for (int i = 0; i < 12; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4 + 112, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4 + 112, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
 
                         break;
@@ -770,13 +768,13 @@ namespace TALVEVEX
                 case 0xAB:  // 16 temperature sensors
                 case 0xB3:  // Sensor Temps
                     {
-                        int N = (int)field[1] / 4;
+                        int N = field[1] / 4;
 
                         for (int i = 0; i < N; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
                         break;
                     }
@@ -793,13 +791,13 @@ namespace TALVEVEX
                 case 0xC5:  // MS3013 Rev C
                 case 0xC6:  // MS3012-3
                     {
-                        int N = (int)field[1] / 4;
+                        int N = field[1] / 4;
 
                         for (int i = 0; i < N; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
                         break;
                     }
@@ -807,13 +805,13 @@ namespace TALVEVEX
                     {
                         // N is computed but not used: exactly 16 floats are always read, which
                         // takes 64 payload bytes.
-                        int N = (int)field[1] / 4;
+                        int N = field[1] / 4;
 
                         for (int i = 0; i < 16; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
                         break;
                     }
@@ -823,8 +821,7 @@ namespace TALVEVEX
                         // values.
                         for (int i = 0; i < 160; i += 2)
                         {
-                            Int16 tmp = (Int16)((field[i + 2] << 8) + field[i + 1 + 2]);
-                            data.Data.Add((float)tmp);
+                            data.Data.Add((float)(Int16)((field[i + 2] << 8) + field[i + 1 + 2]));
                         }
                         break;
                     }
@@ -833,8 +830,7 @@ namespace TALVEVEX
                         // 72 bytes give 36 values.
                         for (int i = 0; i < 72; i += 2)
                         {
-                            Int16 tmp = (Int16)((field[i + 2] << 8) + field[i + 1 + 2]);
-                            data.Data.Add((float)tmp);
+                            data.Data.Add((float)(Int16)((field[i + 2] << 8) + field[i + 1 + 2]));
                         }
                         break;
                     }
@@ -843,20 +839,19 @@ namespace TALVEVEX
                         // 224 bytes give 112 values.
                         for (int i = 0; i < 224; i += 2)
                         {
-                            Int16 tmp = (Int16)((field[i + 2] << 8) + field[i + 1 + 2]);
-                            data.Data.Add((float)tmp);
+                            data.Data.Add((float)(Int16)((field[i + 2] << 8) + field[i + 1 + 2]));
                         }
                         break;
                     }
                 case 0xAD:  // 80 Gyros
                     {
-                        int N = (int)field[1] / 4;
+                        int N = field[1] / 4;
 
                         for (int i = 0; i < N; ++i)
                         {
                             byte[] intField = new byte[4];
-                            Array.Copy((byte[])field, 2 + i * 4, intField, 0, 4);
-                            data.Data.Add((float)Packet.ProcessBigEndianFloat(intField));
+                            Array.Copy(field, 2 + i * 4, intField, 0, 4);
+                            data.Data.Add(Packet.ProcessBigEndianFloat(intField));
                         }
                         break;
                     }
@@ -864,7 +859,7 @@ namespace TALVEVEX
                     {
                         // The count here is two bytes per value, unlike the float cases, so a
                         // length of 80 gives 40 values.
-                        int N = (int)field[1] / 2;
+                        int N = field[1] / 2;
 
                         for (int i = 0; i < N; ++i)
                         {

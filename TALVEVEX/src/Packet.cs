@@ -114,8 +114,7 @@ namespace TALVEVEX {
         /// </summary>
         public static float ProcessBigEndianFloat(byte[] bytes) {
             Array.Reverse (bytes);
-            float fval = BitConverter.ToSingle (bytes, 0);
-            return fval;
+            return BitConverter.ToSingle (bytes, 0);
         }
 
         /// <summary>
@@ -124,8 +123,7 @@ namespace TALVEVEX {
         /// </summary>
         public static double ProcessBigEndianDouble(byte[] bytes) {
             Array.Reverse (bytes);
-            double fval = BitConverter.ToDouble (bytes, 0);
-            return fval;
+            return BitConverter.ToDouble (bytes, 0);
         }
     }
 }
